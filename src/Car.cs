@@ -39,6 +39,11 @@ public class Car : MonoBehaviour {
 		_speed *= -1.5f;
 	}
 
+	// The hero ran into this car: the run ends.
+	void OnCollisionEnter(Collision collision) {
+		GameObject.FindGameObjectWithTag ("GameController").GetComponent<GameController> ().HitObstacle ();
+	}
+
 	// Update is called once per frame
 	void Update () {
 		// Move forward
