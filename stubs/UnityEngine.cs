@@ -218,7 +218,7 @@ namespace UnityEngine {
 
 	public static class Application {
 		public static int targetFrameRate = -1;
-		public static string persistentDataPath = Directory.CreateDirectory (Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.UserProfile), ".game-era")).FullName;
+		public static string persistentDataPath = Directory.CreateDirectory (Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.UserProfile), ".lane-runner")).FullName;
 	}
 
 	public static class Debug {
