@@ -22,7 +22,7 @@ public class Graveyard : MonoBehaviour {
 			_data = new Dictionary<string, List<GameObject>>();
 		}
 		List<GameObject> list = null;
-		// Instances are named like "Bullet(Clone)"; stripping gives "Bullet", the key Ressurect
+		// Instances are named like "Bullet(Clone)"; stripping gives "Bullet", the key Resurrect
 		// looks up.
 		var name = go.name.Replace( "(Clone)", string.Empty );
 		if ( _data.ContainsKey( name )) {
@@ -36,7 +36,7 @@ public class Graveyard : MonoBehaviour {
 		go.SetActive( false );
 	}
 
-	public GameObject Ressurect( string name )
+	public GameObject Resurrect( string name )
 	{
 		GameObject go = null;
 		if ( _data != null && _data.ContainsKey( name )) {

@@ -40,7 +40,7 @@ public class MasterGenerator : MonoBehaviour {
 	void Spawn()
 	{
 		// The integer Range excludes its maximum: lanes sit at x = -1, 0 and 1.
-		var go = Graveyard.Instance ().Ressurect (PrefabNames [Random.Range (0, PrefabNames.Length)]);
+		var go = Graveyard.Instance ().Resurrect (PrefabNames [Random.Range (0, PrefabNames.Length)]);
 		go.transform.parent = Lane ();
 		go.transform.position = new Vector3 (Random.Range (-1, 2), transform.position.y, transform.position.z + SpawnDistance);
 		var car = go.GetComponent<Car> ();

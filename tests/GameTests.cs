@@ -28,7 +28,7 @@ public class GameTests {
 	// Puts a pooled car or coin on the road in the hero's lane, distance ahead.
 	static GameObject Put(string name, float distance)
 	{
-		var go = Graveyard.Instance ().Ressurect (name);
+		var go = Graveyard.Instance ().Resurrect (name);
 		go.transform.parent = Road;
 		go.transform.position = HeroAt + new Vector3 (0, 0, distance);
 		go.GetComponent<Car> ()?.Run (Host.Game._MasterGenerator.WorldBounds, 10);
@@ -133,7 +133,7 @@ public class GameTests {
 		var cars = Enumerable.Range (0, Road.childCount).Select (Road.GetChild).ToList ();
 		Assert.Equal (new [] { -1f, 0f, 1f }, cars.Select (car => car.position.x).Distinct ().OrderBy (x => x));
 		Assert.Contains (cars, car => !car.gameObject.activeSelf);
-		Assert.Contains (Graveyard.Instance ().Ressurect ("Car").transform, cars);
+		Assert.Contains (Graveyard.Instance ().Resurrect ("Car").transform, cars);
 		generator.Restart ();
 		Assert.DoesNotContain (cars, car => car.gameObject.activeSelf);
 	}
