@@ -45,7 +45,7 @@ public class AdManager : MonoBehaviour {
         // UnityADS
         String jsonString = Resources.Load<TextAsset>("Game-era.data").text;
         var dic = Json.Deserialize(jsonString) as Dictionary<string, object>;
-        var platformDict = null as Dictionary<string, object>;
+        Dictionary<string, object> platformDict = null;
         var unityadsId = string.Empty;
         var admobId = string.Empty;
         if (dic.ContainsKey(platformkey))

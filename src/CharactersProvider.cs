@@ -30,8 +30,7 @@ public static class CharactersProvider {
 	static string UNLOCKED_FILE = "UnlockedCharacters";
 
 	public static bool IsCharacterUnlocked(CharacterInfo aCharacterInfo) {
-		List<string> lUnlockedCharacters = UnlockedCharacters ();
-		return lUnlockedCharacters.Contains (aCharacterInfo.uniqueId);
+		return UnlockedCharacters ().Contains (aCharacterInfo.uniqueId);
 	}
 
 	public static void MakeActiveCharacter(CharacterInfo aCharacterInfo)
@@ -41,10 +40,7 @@ public static class CharactersProvider {
 	}
 
 	static string PathToUnlock() {
-		string filePath = Application.persistentDataPath;
-		var path = filePath + "/" + UNLOCKED_FILE;
-
-		return path;
+		return Application.persistentDataPath + "/" + UNLOCKED_FILE;
 	}
 
 	static void UnlockCharacter(string uniqueId)
@@ -84,11 +80,9 @@ public static class CharactersProvider {
 
 	public static List<string> UnlockedCharacters()
 	{
-		List<string> lUnlockedCharacters = null;
-
 		var path = PathToUnlock ();
 		if (File.Exists (path)) {
-			var gameDataFileContents = System.IO.File.ReadAllText (path, System.Text.Encoding.UTF8);
+			var gameDataFileContents = File.ReadAllText (path, Encoding.UTF8);
 			var deserialized = Json.Deserialize(gameDataFileContents) as List<object>;
 			return deserialized.Select(s => (string)s).ToList();
 		} else {
@@ -115,10 +109,9 @@ public static class CharactersProvider {
 		if (!loadedCharactersDict.ContainsKey (aCharacterId)) {
 			aCharacterId = loadedCharactersDict ["default"] as string;
 		}
-		var characterInfo = new CharacterInfo ((loadedCharactersDict [aCharacterId]) as Dictionary<string, object>) {
+		return new CharacterInfo (loadedCharactersDict [aCharacterId] as Dictionary<string, object>) {
 			uniqueId = aCharacterId
 		};
-		return characterInfo;
 	}
 
 	public static CharacterInfo[] Characters()
@@ -130,7 +123,7 @@ public static class CharactersProvider {
 			if (pair.Key.Equals ("default")) {
 				continue;
 			}
-			var info = new CharacterInfo ((pair.Value) as Dictionary<string, object>);
+			var info = new CharacterInfo (pair.Value as Dictionary<string, object>);
 			info.uniqueId = pair.Key;
 
 			infos.Add (info);

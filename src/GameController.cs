@@ -90,9 +90,8 @@ public class GameController : MonoBehaviour {
 
 	public void HitObstacle()
 	{
-		var hero = Hero;
-		hero.GetComponent<Explosive> ().Explode ();
-		hero.GetComponent<HeroController> ().enabled = false;
+		Hero.GetComponent<Explosive> ().Explode ();
+		Hero.GetComponent<HeroController> ().enabled = false;
 
 		// Stop generating and moving
 		_LaneGenerator.enabled = false;

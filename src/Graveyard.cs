@@ -51,7 +51,7 @@ public class Graveyard : MonoBehaviour {
 		if ( go == null ) {
 			// Nothing pooled, so the name must also be a Resources path.
 			var original = Resources.Load<GameObject>( name );
-			go = (GameObject)Instantiate( original );
+			go = Instantiate( original );
 		}
 		return go;
 	}

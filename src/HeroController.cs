@@ -26,8 +26,7 @@ public class HeroController : MonoBehaviour {
 	public int Score()
 	{
 		// Score is whole seconds survived, e.g. 12.7 s gives 12.
-		int curScore = Mathf.FloorToInt (RunTime);
-		return curScore;
+		return Mathf.FloorToInt (RunTime);
 	}
 
 	public void Restart()
