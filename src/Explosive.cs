@@ -19,9 +19,9 @@ public class Explosive : MonoBehaviour {
 		}
 
 		if (DisableOnExplosive != null) {
-			foreach (var objectToActivate in DisableOnExplosive) {
-				if (objectToActivate != null) {
-					objectToActivate.SetActive (false);
+			foreach (var objectToDeactivate in DisableOnExplosive) {
+				if (objectToDeactivate != null) {
+					objectToDeactivate.SetActive (false);
 				}
 			}
 		}

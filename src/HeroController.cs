@@ -92,11 +92,11 @@ public class HeroController : MonoBehaviour {
 		var score = Score ();
         if (ScoreText != null)
         {
-            foreach (var score_text in ScoreText)
+            foreach (var scoreText in ScoreText)
             {
-                if (score_text != null)
+                if (scoreText != null)
                 {
-                    score_text.text = score.ToString();
+                    scoreText.text = score.ToString();
                 }
             }
         }
