@@ -31,7 +31,7 @@ public class GameTests {
 		var go = Graveyard.Instance ().Resurrect (name);
 		go.transform.parent = Road;
 		go.transform.position = HeroAt + new Vector3 (0, 0, distance);
-		go.GetComponent<Car> ()?.Run (Host.Game._MasterGenerator.WorldBounds, 10);
+		go.GetComponent<Car> ()?.Run (Host.Game._MasterGenerator.WorldBounds, Host.Game._MasterGenerator.Speed);
 		return go;
 	}
 
